@@ -37,9 +37,10 @@ public class ProcedureTests
     [Fact]
     public void ExecuteOwnContextUpdatesOnlyThatCompanyAndThumbprint()
     {
+        var start = DateTime.Now;
         new prcupdcertificadoelectronico().execute(1, "AA", 1, 1);
         Assert.Equal("1AA11 1BB00 2AA00 ", Rows());
-        Assert.True(SmartCacheProvider.Updated.ContainsKey("CertificadosElectronicos"));
+        Assert.True(SmartCacheProvider.Updated["CertificadosElectronicos"] >= start);
 
         new prcupdcertificadoelectronico().execute(1, "ZZ", 1, 1);
         Assert.Equal("1AA11 1BB00 2AA00 ", Rows());
