@@ -16,8 +16,6 @@ namespace GeneXus.Programs {
  public class prcupdcertificadoelectronico : GXProcedure {
   private short AV8CertificadoActivo;
   private short AV9CertificadoEmpresa;
-  private short A348CertificadoActivo ;
-  private short A488CertificadoEmpresa ;
   private long AV11EmpresaId;
   private bool n488CertificadoEmpresa ;
   private string AV10CertificadoThumbPrint;
