@@ -94,7 +94,6 @@ namespace GeneXus.Programs {
    pr_default.execute(0, new Object[] {AV8CertificadoActivo, n488CertificadoEmpresa, AV9CertificadoEmpresa, AV11EmpresaId, AV10CertificadoThumbPrint});
    pr_default.close(0);
    dsDefault.SmartCacheProvider.SetUpdated("CertificadosElectronicos");
-   dsDefault.SmartCacheProvider.SetUpdated("CertificadosElectronicos");
    /* End optimized UPDATE. */
    cleanup();
   }
